@@ -1,0 +1,20 @@
+using System;
+using System.Drawing;
+
+namespace ObdeVik
+{
+    public static class ExtColor
+    {
+        public static Color GetRandomColor()
+        {
+            var values = Enum.GetValues(typeof(KnownColor));
+            var random = new Random();
+            // Upper bound is exclusive, so every KnownColor value can be picked.
+            var num = random.Next(0,values.Length);
+            KnownColor color = (KnownColor)values.GetValue(num);
+            var result = Color.FromKnownColor(color);
+
+            return result;
+        }
+    }
+}
