@@ -877,7 +877,7 @@ namespace ObdeVik
             dgv.Rows.Add(row);
         }
 
-        public static XmlDocument CreateXMLDocumentFromDic(Dictionary<string, string> dic, string envelope, string namespaceName)
+        public static XmlDocument CreateXMLDocumentFromDic(Dictionary<string, string> dic, string envelope, string namespaceName = "")
         {
             XmlDocument doc = CreateXmlDocument(envelope, namespaceName);
             foreach(string key in dic.Keys)
