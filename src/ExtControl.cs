@@ -130,8 +130,8 @@ namespace ObdeVik
 
         public static void AddFillControl(this Control con, Control toadd)
         {
-            // The Fill docking goes on the parent, not on the control being added.
-            con.Dock = DockStyle.Fill;
+            // The added control fills its parent.
+            toadd.Dock = DockStyle.Fill;
             con.Controls.Add(toadd);
         }
 

@@ -690,8 +690,8 @@ namespace ObdeVik {
 
         public static int CountSameValues(this DataGridView dgv, int colIndex, object value) {
             int count = 0;
-            // Column 0 and a null value always give 0. Empty cells are never counted.
-            if (colIndex > 0 && value != null) {
+            // A null value always gives 0. Empty cells are never counted.
+            if (colIndex >= 0 && value != null) {
                 string val1 = value.ToString();
                 foreach (DataGridViewRow row in dgv.Rows) {
                     object o = row.Cells[colIndex].Value;

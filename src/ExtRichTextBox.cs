@@ -104,9 +104,8 @@ namespace ObdeVik
             {
                 var keys = rtb.Lines[startLineIdx].Split(';');
                 var nok = keys.Count();
-                // If the text ends without a block terminator, endLineIdx stays at the column
-                // count, not at a line index.
-                endLineIdx = nok;
+                // If the text ends without a block terminator, endLineIdx is the line count.
+                endLineIdx = nof;
                 for (int zeile = startLineIdx + 1; zeile < nof; zeile++)
                 {
                     var values = rtb.Lines[zeile].Split(';');
@@ -156,8 +155,32 @@ namespace ObdeVik
         }
 #endregion
 #region highlight XML
+        /// <summary>
+        /// Colours every tag, from its '&lt;' through the next '&gt;', blue, and each double-quoted
+        /// attribute value inside a tag red. Text outside tags keeps its colour.
+        /// </summary>
         public static void HighlightXmlLike(this RichTextBox myRtb)
         {
+            string text = myRtb.Text;
+            int start = text.IndexOf('<');
+            while (start >= 0)
+            {
+                int end = text.IndexOf('>', start);
+                if (end < 0) break;
+                myRtb.Select(start, end - start + 1);
+                myRtb.SelectionColor = Color.Blue;
+                int quote = text.IndexOf('"', start);
+                while (quote >= 0 && quote < end)
+                {
+                    int quoteEnd = text.IndexOf('"', quote + 1);
+                    if (quoteEnd < 0 || quoteEnd > end) break;
+                    myRtb.Select(quote, quoteEnd - quote + 1);
+                    myRtb.SelectionColor = Color.Red;
+                    quote = text.IndexOf('"', quoteEnd + 1);
+                }
+                start = text.IndexOf('<', end);
+            }
+            myRtb.DeselectAll();
         }
         #endregion
 #region stop selection

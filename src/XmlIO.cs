@@ -603,9 +603,9 @@ namespace ObdeVik
                 }
                 catch { }
             }
-            // longformat true returns the text map and false returns the attribute map; a missing
+            // longformat true returns the attribute map and false returns the text map; a missing
             // or unreadable file gives an empty map.
-            if (longformat) return obis; else return obisLong;
+            if (longformat) return obisLong; else return obis;
         }
 
         /// <summary>
@@ -738,9 +738,8 @@ namespace ObdeVik
             string returnValue = "";
             for (int k = 0; k < text.Length; k++)
             {
-                // The loop starts copying at the first character and stops at the first space; '>'
-                // is not a stop character, so "<a>" yields "a>".
-                if (text[k] != '<' && text[k] != ' ')
+                // The loop skips '<' and stops at the first space or '>', so "<a>" yields "a".
+                if (text[k] != '<' && text[k] != ' ' && text[k] != '>')
                 {
                     returnValue += text[k];
                 }

@@ -14,14 +14,15 @@ namespace ObdeVik.Tests
     /// </summary>
     internal static class Ui
     {
-        public static Timer OnForm(Func<Form, bool> match, Action<Form> act)
+        /// <summary>Acts on the first shown form that match accepts; with keep, on every one.</summary>
+        public static Timer OnForm(Func<Form, bool> match, Action<Form> act, bool keep = false)
         {
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
                 if (form == null) return;
-                timer.Stop();
+                if (!keep) timer.Stop();
                 act(form);
             };
             timer.Start();
@@ -42,6 +43,13 @@ namespace ObdeVik.Tests
                 if (found != null) return found;
             }
             return null;
+        }
+
+        public static object[] AsArray(this System.Collections.IList items)
+        {
+            var a = new object[items.Count];
+            items.CopyTo(a, 0);
+            return a;
         }
 
         /// <summary>A shown form holding the control, as a caller's window would.</summary>
