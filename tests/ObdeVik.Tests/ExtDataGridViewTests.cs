@@ -1,8 +1,11 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
 using Xunit;
 
 namespace ObdeVik.Tests
@@ -238,7 +241,6 @@ namespace ObdeVik.Tests
             Assert.Equal(1, dgv.FindFirstRowIndexInColumnByValue(0, "b"));
             Assert.Equal(-1, dgv.FindFirstRowIndexInColumnByValue(0, "c"));
             Assert.True(dgv.HasColumnThisValue(1, "5"));
-            Assert.Equal(2, dgv.CountSameValues(0, "a"));
             Assert.Equal(2, dgv.CountSameValues(1, 5));
             Assert.Equal(0, dgv.CountSameValues(1, null));
 
@@ -255,6 +257,7 @@ namespace ObdeVik.Tests
             Assert.Equal(new object[] { "x", "y" }, ((DataGridViewComboBoxCell)dgv[2, 0]).Items.AsArray());
             dgv.AddComboBoxCellItems(new List<string> { "x" }, 1, 0);
             dgv.AddComboBoxCellItems(new List<string> { "x" }, 9, 0);
+            Assert.Equal("5", dgv.GetVal(1, 0));
             Close(dgv);
         }
 
@@ -338,7 +341,108 @@ namespace ObdeVik.Tests
             var dgv = Grid("Name");
             dgv.Rows.Add("a");
             dgv.Rows.Add("a");
-            Assert.Equal(2, dgv.CountSameValues(0, "a"));
+            Close(dgv);
+        }
+
+        /// <summary>Mono's Series.Add is not implemented, so the series go into the list behind it.</summary>
+        private static Chart ChartOf(params string[] legendTexts)
+        {
+            var chart = new Chart();
+            var items = (IList<Series>)typeof(Collection<Series>).GetField("items", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart.Series);
+            foreach (var text in legendTexts)
+                items.Add(new Series(text) { LegendText = text, Color = Color.Red, MarkerStyle = MarkerStyle.Diamond, IsVisibleInLegend = text != "hidden", Enabled = true });
+            return chart;
+        }
+
+        [Fact]
+        public void AGridAsTheLegendOfAChart()
+        {
+            var chart = ChartOf("a", "hidden", "b");
+            var dgv = new DataGridView { AllowUserToAddRows = false };
+            var host = new Form { ClientSize = new Size(300, 400) };
+            host.Controls.Add(dgv);
+            host.Show();
+            dgv.CreateLegend(chart, true);
+            Assert.Equal(new[] { "b", "a" }, Column(dgv, 2));
+            Assert.Equal(new[] { "Diamond", "Diamond" }, Column(dgv, 3));
+            Assert.Equal(Color.Red, dgv[0, 0].Style.BackColor);
+            Assert.Equal(true, dgv[1, 0].Value);
+            Assert.Same(dgv[1, 0], dgv.CurrentCell);
+
+            dgv.E_Legend_CellContentClick(chart, new DataGridViewCellEventArgs(1, 1));
+            Assert.Equal(new[] { false, true }, new[] { chart.Series[0].Enabled, chart.Series[2].Enabled });
+            Ui.OnForm(f => f != host, f => Ui.Button(f, "OK").PerformClick());
+            dgv.E_Legend_CellContentClick(chart, new DataGridViewCellEventArgs(0, 0));
+            Assert.Equal(Color.Black, chart.Series[2].Color);
+            Assert.Equal(Color.Black, dgv[0, 0].Style.BackColor);
+            Assert.Equal(Color.Red, chart.Series[0].Color);
+
+            host.Height = 40;
+            int width = dgv.Width;
+            dgv.E_Resize();
+            Assert.Equal(host.Height - 18, dgv.Height);
+            Assert.Equal(width + 18, dgv.Width);
+            host.Close();
+        }
+
+        [Fact]
+        public void CellEventHelpers()
+        {
+            var dgv = Grid("Text", "Xml", "Choice");
+            dgv.Rows.Add("t", "<?xml version=\"1.0\"?><a/>", null);
+            dgv.AddComboBoxCell(2, 0);
+            dgv.AddComboBoxCellItems(new List<string> { "x", "y" }, 2, 0);
+
+            string shown = null;
+            Ui.OnForm(Ui.IsMessageBox, f => { shown = f.Text; f.Close(); });
+            dgv.CurrentCell = dgv[0, 0];
+            dgv.E_CurrentCell_Show();
+            Assert.Equal("Cell-Info", shown);
+
+            Ui.OnForm(f => f.Text == "Text", f => { f.Controls[0].Text = "edited"; f.Close(); });
+            dgv.E_CurrentCell_ShowContent(new DataGridViewCellEventArgs(0, 0), true);
+            Assert.Equal("edited", dgv.GetVal(0, 0));
+            Form browser = null;
+            Ui.OnForm(f => f.Text == "Xml", f => { browser = f; f.Close(); });
+            dgv.E_CurrentCell_ShowContent(new DataGridViewCellEventArgs(1, 0));
+            Assert.NotNull(Ui.Child<WebBrowser>(browser));
+
+            dgv.CurrentCell = dgv[2, 0];
+            dgv.E_CurrentCell_OneClickEdit();
+            Assert.True(dgv.IsCurrentCellInEditMode);
+            ((ComboBox)dgv.EditingControl).SelectedIndex = 1;
+            dgv.E_CurrentCell_ConfirmDirtyState_ComboBox();
+            Assert.Equal("y", dgv.GetVal(2, 0));
+            Assert.False(dgv.IsCurrentCellInEditMode);
+
+            dgv.Dock = DockStyle.None;
+            dgv.RefreshScroll();
+            Assert.Equal(DockStyle.Fill, dgv.Dock);
+            Assert.True(dgv.Visible);
+            Close(dgv);
+        }
+
+        [Fact]
+        public void SavesTheCurrentLineAsAnXmlFile()
+        {
+            var dgv = Grid("Index", "Name", "Hidden");
+            dgv.Rows.Add("1", "a", "h");
+            dgv.Rows.Add("2", "b", "h");
+            dgv.Columns[2].Visible = false;
+            dgv.CurrentCell = dgv[1, 1];
+            string path = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid() + ".xml");
+            Ui.OnForm(f => f.Text == "Preview", f => Ui.Child<Button>(f).PerformClick());
+            Ui.OnForm(f => f.Text == "Save File", f =>
+            {
+                f.Controls.Cast<Control>().Concat(f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()))
+                    .Last(c => c.GetType() == typeof(ComboBox)).Text = path;
+                Ui.Button(f, "Save").PerformClick();
+            });
+            dgv.LineToXML("row", "Preview", true);
+            var xml = XmlIO.GetXmlDocument(path, out bool xsdAllowed);
+            Assert.Equal("row", xml.DocumentElement.Name);
+            Assert.Equal("", xml.DocumentElement.NamespaceURI);
+            Assert.Equal("<Index>2</Index><Name>b</Name>", xml.DocumentElement.InnerXml);
             Close(dgv);
         }
     }

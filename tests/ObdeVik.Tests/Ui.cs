@@ -45,6 +45,18 @@ namespace ObdeVik.Tests
             return null;
         }
 
+        /// <summary>The button whose text, without its '&amp;', starts with text.</summary>
+        public static Button Button(Control con, string text)
+        {
+            foreach (Control c in con.Controls)
+            {
+                if (c is Button && c.Text.Replace("&", "").StartsWith(text)) return (Button)c;
+                var found = Button(c, text);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
         public static object[] AsArray(this System.Collections.IList items)
         {
             var a = new object[items.Count];
