@@ -341,6 +341,7 @@ namespace ObdeVik.Tests
             var dgv = Grid("Name");
             dgv.Rows.Add("a");
             dgv.Rows.Add("a");
+            Assert.Equal(2, dgv.CountSameValues(0, "a"));
             Close(dgv);
         }
 
@@ -439,6 +440,7 @@ namespace ObdeVik.Tests
                 Ui.Button(f, "Save").PerformClick();
             });
             dgv.LineToXML("row", "Preview", true);
+            Assert.True(File.Exists(path));
             var xml = XmlIO.GetXmlDocument(path, out bool xsdAllowed);
             Assert.Equal("row", xml.DocumentElement.Name);
             Assert.Equal("", xml.DocumentElement.NamespaceURI);
