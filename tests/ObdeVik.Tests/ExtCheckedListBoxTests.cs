@@ -42,9 +42,9 @@ namespace ObdeVik.Tests
             var clb = new CheckedListBox();
             clb.FromList(new List<string> { "a" }, false);
             clb.AppendFromDictionary(null, true);
-            Assert.Equal(1, clb.Items.Count);
+            Assert.Single(clb.Items);
             clb.FromDictionary(new Dictionary<string, string>(), true);
-            Assert.Equal(0, clb.Items.Count);
+            Assert.Empty(clb.Items);
         }
     }
 }
