@@ -153,7 +153,7 @@ namespace ObdeVik.Tests
 
             Select(dgv, 2, 0, 0);
             dgv.DeleteSelectedLines();
-            Assert.Equal(new[] { "a1", "b1", "", "" }.Skip(1), Column(dgv, 2).Take(3));
+            Assert.Equal(new[] { "b1", "", "" }, Column(dgv, 2));
             dgv.UpdateIndexColumn();
             Assert.Equal(new[] { "1", "2", "3" }, Column(dgv, 0));
 
@@ -435,8 +435,7 @@ namespace ObdeVik.Tests
             Ui.OnForm(f => f.Text == "Preview", f => Ui.Child<Button>(f).PerformClick());
             Ui.OnForm(f => f.Text == "Save File", f =>
             {
-                f.Controls.Cast<Control>().Concat(f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()))
-                    .Last(c => c.GetType() == typeof(ComboBox)).Text = path;
+                Ui.All(f).Last(c => c.GetType() == typeof(ComboBox)).Text = path;
                 Ui.Button(f, "Save").PerformClick();
             });
             dgv.LineToXML("row", "Preview", true);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -34,27 +35,26 @@ namespace ObdeVik.Tests
             return f.GetType().Name == "MessageBoxForm";
         }
 
-        public static T Child<T>(Control con) where T : Control
+        /// <summary>Every control below con, depth first.</summary>
+        public static IEnumerable<Control> All(Control con)
         {
             foreach (Control c in con.Controls)
             {
-                if (c is T) return (T)c;
-                var found = Child<T>(c);
-                if (found != null) return found;
+                yield return c;
+                foreach (var inner in All(c))
+                    yield return inner;
             }
-            return null;
+        }
+
+        public static T Child<T>(Control con) where T : Control
+        {
+            return All(con).OfType<T>().FirstOrDefault();
         }
 
         /// <summary>The button whose text, without its '&amp;', starts with text.</summary>
         public static Button Button(Control con, string text)
         {
-            foreach (Control c in con.Controls)
-            {
-                if (c is Button && c.Text.Replace("&", "").StartsWith(text)) return (Button)c;
-                var found = Button(c, text);
-                if (found != null) return found;
-            }
-            return null;
+            return All(con).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "").StartsWith(text));
         }
 
         public static object[] AsArray(this System.Collections.IList items)
