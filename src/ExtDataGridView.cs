@@ -49,8 +49,10 @@ namespace ObdeVik {
             string rawdata = (string)o.GetData(DataFormats.Text);
             if (rawdata == null) return;
             // Line feeds are dropped and rows are split on carriage returns, so both CRLF and bare
-            // CR line ends give one row per line.
+            // CR line ends give one row per line; a line end after the last line starts no further
+            // row.
             rawdata = rawdata.Replace("\n", "");
+            if (rawdata.EndsWith("\r")) rawdata = rawdata.Remove(rawdata.Length - 1);
 
             string[] lines = rawdata.Split('\r');
             if (dgv.CurrentCell == null) return;
@@ -760,8 +762,7 @@ namespace ObdeVik {
                         dgv.Rows.Insert(0, 1);
                         rowIdx = 0;
                     } else {
-                        dgv.Rows.Add();
-                        rowIdx = dgv.Rows.Count - 1;
+                        rowIdx = dgv.Rows.Add();
                     }
                     dgv[0, rowIdx].Style.BackColor = dataSeries.Color;
                     dgv[1, rowIdx].Value = dataSeries.Enabled;

@@ -68,7 +68,7 @@ namespace ObdeVik
             if (text.Contains(startFrom) && text.EndsWith(startFrom) == false)
             {
                 int idx = text.IndexOf(startFrom);
-                return text.Substring(idx + 1);
+                return text.Substring(idx + startFrom.Length);
             }
             else
                 return text;
@@ -387,7 +387,7 @@ namespace ObdeVik
             // scan and drops that element.
             while ((i = text.IndexOf(musterAnfang, j)) != -1)
             {
-                i++;
+                i += musterAnfang.Length;
                 j = text.IndexOf(musterEnde, i);
                 if (j != -1)
                 {
@@ -413,7 +413,7 @@ namespace ObdeVik
             var idx = text.IndexOf(startOfList);
             if (idx >= 0)
             {
-                string result = text.Substring(idx + 1);
+                string result = text.Substring(idx + startOfList.Length);
                 var end = result.IndexOf(endOfList);
                 if (end >= 0)
                 {

@@ -269,11 +269,12 @@ namespace ObdeVik
         public static void HtmlEncodeNode(this XmlNode node)
         {
             // Only nodes with a Value change: text, CDATA, comment and attribute-value nodes, not
-            // elements.
+            // elements. A node whose Value was coded is not descended into, as an attribute's child
+            // text holds the same value.
             if (node.Value != null) node.Value = HttpUtility.HtmlEncode(node.Value);
-
-            foreach (XmlNode node1 in node.ChildNodes)
-                HtmlEncodeNode(node1);
+            else
+                foreach (XmlNode node1 in node.ChildNodes)
+                    HtmlEncodeNode(node1);
         }
 
         /// <summary>
@@ -295,8 +296,9 @@ namespace ObdeVik
             // Decoding text that was never encoded turns literal sequences such as "&amp;" into
             // "&", so this is not a no-op on plain text.
             if (node.Value != null) node.Value = HttpUtility.HtmlDecode(node.Value);
-            foreach (XmlNode node1 in node.ChildNodes)
-                HtmlDecodeNode(node1);
+            else
+                foreach (XmlNode node1 in node.ChildNodes)
+                    HtmlDecodeNode(node1);
         }
 
         public static XmlDocument GetXmlDocument(string filepath, out bool xsdAllowed)

@@ -96,6 +96,19 @@ namespace ObdeVik.Tests
         }
 
         [Fact]
+        public void ALineEndAfterTheLastPastedLineStartsNoRow()
+        {
+            var dgv = Grid("Index", "A", "B");
+            dgv.Rows.Add("1", "", "");
+            Clipboard.SetText("S1\tS2\r\n");
+            dgv.CurrentCell = dgv[1, 0];
+            dgv.Paste();
+            Assert.Equal(new[] { "S1" }, Column(dgv, 1));
+            Assert.Equal(new[] { "S2" }, Column(dgv, 2));
+            Close(dgv);
+        }
+
+        [Fact]
         public void FillsDownAndCountsUpAlsoForATypedCount()
         {
             var dgv = Grid("Index", "A");
@@ -359,19 +372,24 @@ namespace ObdeVik.Tests
         public void AGridAsTheLegendOfAChart()
         {
             var chart = ChartOf("a", "hidden", "b");
-            var dgv = new DataGridView { AllowUserToAddRows = false };
+            var dgv = new DataGridView();
             var host = new Form { ClientSize = new Size(300, 400) };
             host.Controls.Add(dgv);
             host.Show();
+            dgv.CreateLegend(chart);
+            Assert.Equal(new[] { "a", "b" }, Column(dgv, 2));
+            dgv.E_Legend_CellContentClick(chart, new DataGridViewCellEventArgs(1, 1));
+            Assert.Equal(new[] { true, false }, new[] { chart.Series[0].Enabled, chart.Series[2].Enabled });
+
             dgv.CreateLegend(chart, true);
             Assert.Equal(new[] { "b", "a" }, Column(dgv, 2));
             Assert.Equal(new[] { "Diamond", "Diamond" }, Column(dgv, 3));
             Assert.Equal(Color.Red, dgv[0, 0].Style.BackColor);
-            Assert.Equal(true, dgv[1, 0].Value);
+            Assert.Equal(false, dgv[1, 0].Value);
             Assert.Same(dgv[1, 0], dgv.CurrentCell);
 
             dgv.E_Legend_CellContentClick(chart, new DataGridViewCellEventArgs(1, 1));
-            Assert.Equal(new[] { false, true }, new[] { chart.Series[0].Enabled, chart.Series[2].Enabled });
+            Assert.Equal(new[] { false, false }, new[] { chart.Series[0].Enabled, chart.Series[2].Enabled });
             Ui.OnForm(f => f != host, f => Ui.Button(f, "OK").PerformClick());
             dgv.E_Legend_CellContentClick(chart, new DataGridViewCellEventArgs(0, 0));
             Assert.Equal(Color.Black, chart.Series[2].Color);

@@ -71,6 +71,12 @@ namespace ObdeVik.Tests
         }
 
         [Fact]
+        public void SubstringFromCutsAfterTheWholeMarker()
+        {
+            Assert.Equal("host/x", "https://host/x".SubstringFrom("://"));
+        }
+
+        [Fact]
         public void ReadsIsoDatesAndNumbers()
         {
             var dt = new DateTime(2020, 1, 2, 3, 4, 5);
@@ -105,6 +111,18 @@ namespace ObdeVik.Tests
             Assert.Equal(3, ((string)null).Similar("abc"));
             Assert.Equal(2, "ab".Similar(""));
             Assert.Equal(0, "".Similar(null));
+        }
+
+        [Fact]
+        public void ExtractListStartsAfterTheWholeStartMarker()
+        {
+            Assert.Equal(new[] { "tea", "milk" }, "<li>tea</li><li>milk</li>".ExtractList("<li>", "</li>"));
+        }
+
+        [Fact]
+        public void ExtractListWithSeparatorStartsAfterTheWholeStartOfList()
+        {
+            Assert.Equal(new[] { "4", "5", "6" }, "data=[[4|5|6]]".ExtractList("[[", "]]", '|', false));
         }
 
         [Fact]

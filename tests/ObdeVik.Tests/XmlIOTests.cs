@@ -109,6 +109,19 @@ namespace ObdeVik.Tests
         }
 
         [Fact]
+        public void AttributeValuesAreCodedOnce()
+        {
+            var r = Doc("<r />").DocumentElement;
+            r.SetAttribute("kind", "a<b");
+            r.SetAttribute("note", "5 &amp;gt; 4");
+            var attrs = r.Attributes;
+            attrs["kind"].HtmlEncodeNode();
+            Assert.Equal("a&lt;b", attrs["kind"].Value);
+            attrs["note"].HtmlDecodeNode();
+            Assert.Equal("5 &gt; 4", attrs["note"].Value);
+        }
+
+        [Fact]
         public void LoadsXmlFromAFileOrAString()
         {
             string path = Path.GetTempFileName();
