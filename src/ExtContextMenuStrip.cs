@@ -14,9 +14,8 @@ namespace ObdeVik
 
             for (int i = 0; i < lenght; i++)
             {
-                // Exact type name match: subclasses of ToolStripMenuItem fall to the separator
-                // branch and make that cast throw.
-                if (import[i].GetType().ToString() == "System.Windows.Forms.ToolStripMenuItem")
+                // Subclasses of ToolStripMenuItem are copied as plain menu items.
+                if (import[i] is ToolStripMenuItem)
                 {
                     ToolStripMenuItem item = (ToolStripMenuItem)import[i];
 
@@ -44,10 +43,9 @@ namespace ObdeVik
                         cms.Items.Add(tsi);
                     }
                 }
-                else
+                else if (import[i] is ToolStripSeparator)
                 {
-                    // Every item that is not a plain ToolStripMenuItem is assumed to be a
-                    // separator.
+                    // Other items, such as text and combo boxes, are left out of the copy.
                     ToolStripSeparator item = (ToolStripSeparator)import[i];
                     ToolStripSeparator tss = new ToolStripSeparator();
                     tss.Name = item.Name + "1";

@@ -573,9 +573,10 @@ namespace ObdeVik {
         /// skipped.
         /// </summary>
         public static void MarkBold(this DataGridView dgv, int colIdx, int count) {
+            Font bold = new Font(System.Drawing.FontFamily.GenericSansSerif, 8, FontStyle.Bold);
             for (int i = 0; i < count; i++) {
                 if (i < dgv.Rows.Count) {
-                    dgv[colIdx, i].Style.Font = new Font(System.Drawing.FontFamily.GenericSansSerif, 8, FontStyle.Bold);
+                    dgv[colIdx, i].Style.Font = bold;
                 }
             }
         }
@@ -637,7 +638,7 @@ namespace ObdeVik {
         }
         /// <summary>
         /// Replaces all rows with the file's lines. A line is used only when its field count equals
-        /// the column count, so a trailing ';' adds an extra empty field.
+        /// the column count; one trailing ';', as RowToString writes it, ends the last field.
         /// </summary>
         public static void FromCSV(this DataGridView dgv, String filePath) {
             if (!string.IsNullOrEmpty(filePath)) {
@@ -647,6 +648,7 @@ namespace ObdeVik {
                 int c = dgv.Columns.Count;
                 foreach (String line in lines) {
                     String[] cols = line.Split(';');
+                    if (cols.Length == c + 1 && cols[c] == "") Array.Resize(ref cols, c);
                     if (cols.Length == c) {
                         dgv.Rows.Add(cols);
                     }
@@ -870,6 +872,7 @@ namespace ObdeVik {
                     frm.StartPosition = FormStartPosition.CenterScreen;
                     frm.Size = new System.Drawing.Size(640, 700);
                     frm.ShowDialog();
+                    frm.Dispose();
                 } else {
                     if (allowSet)
                         dgv[e.ColumnIndex, e.RowIndex].Value = ExtString.ShowDialog(o.ToString(), dgv.Columns[e.ColumnIndex].HeaderText);
@@ -907,6 +910,7 @@ namespace ObdeVik {
                 if (frm.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
                     FileIO.SaveFile(xmlString.AsBytes1252(), "xml", "Save File");
                 }
+                frm.Dispose();
             }
         }
         #endregion

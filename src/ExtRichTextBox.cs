@@ -64,7 +64,7 @@ namespace ObdeVik
             var ta = rtb.Text.ToCharArray(); System.Array.Reverse(ta); string rtext = new string(ta);
             char[] tb = suchwort.ToCharArray(); System.Array.Reverse(tb); string rsuch = new string(tb);
             int x = rtext.Length - wortIndex; int k;
-            if (x < rtext.Length)
+            if (x <= rtext.Length)
             {
                 k = rtext.IndexOf(rsuch, x);
                 if (k >= 0)
@@ -77,7 +77,6 @@ namespace ObdeVik
                         rtb.Select(wortIndex, suchwort.Length);
                         rtb.SelectionBackColor = colorSingleSelect;
                         rtb.ScrollToCaret();
-                        wortIndex = wortIndex - 1;
                     }
                 }
                 else

@@ -268,11 +268,13 @@ namespace ObdeVik
         }
         public static string ShowDialog(this string text, string title = "")
         {
-            Form rt = CreateForm(text, title);
-            rt.ShowDialog();
-            // Controls[0] is the rich text box, the only control CreateForm adds, so edits made in
-            // the window are returned.
-            return rt.Controls[0].Text;
+            using (Form rt = CreateForm(text, title))
+            {
+                rt.ShowDialog();
+                // Controls[0] is the rich text box, the only control CreateForm adds, so edits made
+                // in the window are returned.
+                return rt.Controls[0].Text;
+            }
         }
         public static void Show(this string text, string title = "")
         {
@@ -392,7 +394,7 @@ namespace ObdeVik
                 if (j != -1)
                 {
                     listeZurueck.Add(text.Substring(i, j - i));
-                    j++;
+                    j += musterEnde.Length;
                     i = j;
                 }
                 else

@@ -587,6 +587,8 @@ namespace ObdeVik
                     {
                         foreach (XmlNode node1 in node.ChildNodes)
                         {
+                            // Comments and text have no attributes and are skipped.
+                            if (node1.Attributes == null) continue;
                             // The first attribute is the key; the map takes the node text, and the
                             // long map the second attribute. Keys already present keep their first
                             // value.
@@ -700,7 +702,7 @@ namespace ObdeVik
             foreach (string key in keyValues.Keys)
             {
                 if (keyValues[key] != "")
-                    returnValue += " " + key + "=\"" + keyValues[key] + "\"";
+                    returnValue += " " + key + "=\"" + System.Security.SecurityElement.Escape(keyValues[key]) + "\"";
 
             }
             return returnValue;
@@ -722,7 +724,7 @@ namespace ObdeVik
                         innerText = dic[key];
                     else
                         if (dic[key] != "")
-                            returnValue += " " + key + "=\"" + dic[key] + "\"";
+                            returnValue += " " + key + "=\"" + System.Security.SecurityElement.Escape(dic[key]) + "\"";
                 }
             }
             returnValue += ">";

@@ -334,15 +334,15 @@ namespace ObdeVik.Tests
         {
             var dgv = Grid("Index", "Name", "Value", "Empty");
             string path = Path.GetTempFileName();
-            File.WriteAllLines(path, new[] { "1;a;x\ty;", "2;b", "3;c;z;", "4;d;;;" });
+            File.WriteAllLines(path, new[] { "1;a;x\ty;", "2;b", "3;c;z;", "4;d;;;", "5;e;f;g;h" });
             dgv.Rows.Add("old");
             dgv.FromCSV(path);
-            Assert.Equal(new[] { "1", "3" }, Column(dgv, 0));
+            Assert.Equal(new[] { "1", "3", "4" }, Column(dgv, 0));
             dgv.SetVal(2, 1, "p;q");
             Assert.Equal("3;c;p,q;;\r\n", dgv.RowToString(1));
             Assert.Equal("", dgv.RowToString(5));
             dgv.Columns[3].Visible = false;
-            Assert.Equal("Index;Name;Value;\r\n1;a;xy;\r\n3;c;p,q;\r\n", dgv.ToCSVString(false));
+            Assert.Equal("Index;Name;Value;\r\n1;a;xy;\r\n3;c;p,q;\r\n4;d;;\r\n", dgv.ToCSVString(false));
             Assert.Equal("index;name;value;\r\n", dgv.ToCSVString().Substring(0, 19));
             Assert.True(dgv.Columns[3].Visible);
             Close(dgv);
@@ -421,10 +421,10 @@ namespace ObdeVik.Tests
             Ui.OnForm(f => f.Text == "Text", f => { f.Controls[0].Text = "edited"; f.Close(); });
             dgv.E_CurrentCell_ShowContent(new DataGridViewCellEventArgs(0, 0), true);
             Assert.Equal("edited", dgv.GetVal(0, 0));
-            Form browser = null;
-            Ui.OnForm(f => f.Text == "Xml", f => { browser = f; f.Close(); });
+            WebBrowser browser = null;
+            Ui.OnForm(f => f.Text == "Xml", f => { browser = Ui.Child<WebBrowser>(f); f.Close(); });
             dgv.E_CurrentCell_ShowContent(new DataGridViewCellEventArgs(1, 0));
-            Assert.NotNull(Ui.Child<WebBrowser>(browser));
+            Assert.NotNull(browser);
 
             dgv.CurrentCell = dgv[2, 0];
             dgv.E_CurrentCell_OneClickEdit();

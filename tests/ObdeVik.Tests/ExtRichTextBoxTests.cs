@@ -33,7 +33,7 @@ namespace ObdeVik.Tests
             idx = rtb.Text.Length;
             rtb.MarkPrevSearch("two", ref idx);
             Assert.Equal(12, rtb.SelectionStart);
-            Assert.Equal(11, idx);
+            Assert.Equal(12, idx);
             rtb.MarkPrevSearch("two", ref idx);
             Assert.Equal(4, rtb.SelectionStart);
             rtb.MarkPrevSearch("two", ref idx);

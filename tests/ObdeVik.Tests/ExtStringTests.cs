@@ -129,6 +129,7 @@ namespace ObdeVik.Tests
         public void PullsListsAndPairsOutOfText()
         {
             Assert.Equal(new[] { "a", "b" }, "<a> <b> <c".ExtractList("<", ">"));
+            Assert.Equal(new[] { "a" }, "/*a*/*b*/".ExtractList("/*", "*/"));
             Assert.Equal(new[] { "", "a", "", "b" }, "x[a,,b]y".ExtractList("[", "]", ','));
             Assert.Equal(new[] { "" }, "none".ExtractList("[", "]", ','));
             Assert.Empty("none".ExtractList("[", "]", ',', false));

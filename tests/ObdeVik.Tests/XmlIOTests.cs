@@ -191,7 +191,7 @@ namespace ObdeVik.Tests
         public void LoadsAnObisMapShortOrLong()
         {
             string path = Path.GetTempFileName();
-            File.WriteAllText(path, "<map><g><c id=\"1.8.0\" long=\"Energy import\">E+</c><c id=\"1.8.0\" long=\"dup\">dup</c><c id=\"2.8.0\">E-</c></g></map>");
+            File.WriteAllText(path, "<map><g><!-- meter --><c id=\"1.8.0\" long=\"Energy import\">E+</c><c id=\"1.8.0\" long=\"dup\">dup</c><c id=\"2.8.0\">E-</c></g></map>");
             Assert.Equal(new Dictionary<string, string> { { "1.8.0", "Energy import" } }, XmlIO.GetObisMap(path, true));
             Assert.Equal(new Dictionary<string, string> { { "1.8.0", "E+" }, { "2.8.0", "E-" } }, XmlIO.GetObisMap(path, false));
             Assert.Empty(XmlIO.GetObisMap(path + ".missing", false));
