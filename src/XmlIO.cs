@@ -57,7 +57,7 @@ namespace ObdeVik
             // Setting InnerXml parses the fragment under the new root; malformed fragments throw
             // XmlException here.
             xdoc.DocumentElement.InnerXml = innerXml;
-            return xdoc.AsString(); ;
+            return xdoc.AsString();
         }
 
         public static XmlDocument CreateXmlDocument(string envelope, string headNamespace)
