@@ -345,13 +345,13 @@ namespace ObdeVik
 
                     // Step 5
 
-                    int m_min = d[i - 1, j] + 1;
+                    int a = d[i - 1, j] + 1;
                     int b = d[i, j - 1] + 1;
                     int c = d[i - 1, j - 1] + cost;
 
                     // Takes the cheapest of a deletion, an insertion, or a substitution, which is
                     // free on matching characters. "kitten" vs "sitting" ends at 3.
-                    d[i, j] = Math.Min(Math.Min(m_min, b), c);
+                    d[i, j] = Math.Min(Math.Min(a, b), c);
                 }
             }
 
