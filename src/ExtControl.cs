@@ -11,9 +11,9 @@ namespace ObdeVik
         //DOUBLE BUFFER STUFF
         public static void DoubleBufferedControl(this Control con, bool setting)
         {
-            Type dgvType = con.GetType();
+            Type conType = con.GetType();
             // DoubleBuffered is protected on Control, so it is only reachable through reflection.
-            PropertyInfo pi = dgvType.GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            PropertyInfo pi = conType.GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             pi.SetValue(con, setting, null);
         }
 
