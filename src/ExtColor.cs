@@ -13,9 +13,7 @@ namespace ObdeVik
             // Upper bound is exclusive, so every KnownColor value can be picked.
             var num = random.Next(0,values.Length);
             KnownColor color = (KnownColor)values.GetValue(num);
-            var result = Color.FromKnownColor(color);
-
-            return result;
+            return Color.FromKnownColor(color);
         }
     }
 }
