@@ -665,8 +665,8 @@ namespace ObdeVik {
             StringBuilder sb = new StringBuilder();
             foreach (DataGridViewColumn col in dgv.Columns) {
                 if (col.Visible) {
-                    if (keyIsToolTip) sb.Append(dgv.Columns[col.Index].ToolTipText);
-                    else sb.Append(dgv.Columns[col.Index].HeaderText);
+                    if (keyIsToolTip) sb.Append(col.ToolTipText);
+                    else sb.Append(col.HeaderText);
                     sb.Append(";");
                 }
             }
